@@ -65,7 +65,8 @@ namespace Fenlenex.Units
         /// </summary>
         public DistanceMeasurement()
         {
-            // Value is assigned without a range check, so these defaults stand as given.
+            // Min and Max are set first and Value is clamped into them, so the default value
+            // becomes Min.
             Min = -0.0001m;
             Max = 1.0000m;
             Value = -0.001m;
@@ -100,9 +101,8 @@ namespace Fenlenex.Units
             }
             set
             {
-                // No clamping happens here. Any decimal is stored as given and the object is
-                // marked modified.
-                _Value = value; IsModified = true;
+                // Clamped to Min..Max, and the object is marked modified.
+                SetValueWithinRange(value); IsModified = true;
             }
         }
 

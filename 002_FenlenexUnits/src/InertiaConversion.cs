@@ -6,11 +6,10 @@ namespace Fenlenex.Units
     /// </summary>
     public class InertiaConversion
     {
-        const decimal TBD = 1.0M;
         /// <summary>
-        /// Set to 1, so kg-m^2 and lb-in^2 give the same number in both directions.
+        /// lb-in^2 in one kg-m^2. For example, 1 kg-m^2 converts to 3417.1719 lb-in^2.
         /// </summary>
-        const decimal lb_in2_per_kg_m2 = 1.0M;
+        const decimal lb_in2_per_kg_m2 = 3417.1719M;
         // all Inertia values are stored in lbin^2
         // convert from lbin^2 to user units...
         public static decimal ConvertFromLbIn2(decimal value, InertiaMeasurement.InertiaUnit unit)

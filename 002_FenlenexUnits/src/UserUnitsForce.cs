@@ -7,8 +7,8 @@ using System.Xml.Serialization;     // XmlIgnoreAttribute, XmlAttributeAttribute
 namespace Fenlenex.Units
 {
     /// <summary>
-    /// Wraps a ForceMeasurement stored in N. The conversions below are identity, so choosing lb as
-    /// the ForceUnit changes only the abbreviation, not the number shown.
+    /// Wraps a ForceMeasurement stored in N. The conversions below scale between N and the user
+    /// ForceUnit, so choosing lb changes both the number shown and the abbreviation.
     /// </summary>
     [TypeConverter(typeof(UserForceMeasurementConverter))]
     public class UserForceMeasurement : IMeasurement
@@ -44,7 +44,7 @@ namespace Fenlenex.Units
 
         public string UnitsAbbreviation()
         {
-            // Reads the user ForceUnit, which can report "lb" while Value is still the N figure.
+            // Reads the user ForceUnit, the same unit Value is converted to.
             return _msmt.ToAbbrevString(UserUnits.Instance.ForceUnit);
         }
 
@@ -120,8 +120,7 @@ namespace Fenlenex.Units
         /// </summary>
         private static decimal ConvertUserToSystem(decimal value)
         {
-            // No scaling to N is done here, and ForceConversion is not called.
-            return value;
+            return ForceConversion.ConvertToN(value, UserUnits.Instance.ForceUnit);
         }
 
         /// <summary>
@@ -129,7 +128,7 @@ namespace Fenlenex.Units
         /// </summary>
         private static decimal ConvertSystemToUser(decimal value)
         {
-            return value;
+            return ForceConversion.ConvertFromN(value, UserUnits.Instance.ForceUnit);
         }
     }
 

@@ -7,8 +7,8 @@ using System.Xml.Serialization;     // XmlIgnoreAttribute, XmlAttributeAttribute
 namespace Fenlenex.Units
 {
     /// <summary>
-    /// Wraps a TimeMeasurement that holds system units. Both conversion helpers return their input
-    /// unchanged, so user and system time values are the same number whatever TimeUnit is selected.
+    /// Wraps a TimeMeasurement that holds system units (sec). Both conversion helpers scale between
+    /// sec and the selected TimeUnit.
     /// </summary>
     [TypeConverter(typeof(UserTimeMeasurementConverter))]
     public class UserTimeMeasurement : IMeasurement
@@ -120,9 +120,7 @@ namespace Fenlenex.Units
         /// </summary>
         private static decimal ConvertUserToSystem(decimal value)
         {
-
-            // Identity conversion: user and system time units are treated as equal here.
-            return value;
+            return TimeConversion.ConvertToSec(value, UserUnits.Instance.TimeUnit);
         }
 
         /// <summary>
@@ -130,8 +128,7 @@ namespace Fenlenex.Units
         /// </summary>
         private static decimal ConvertSystemToUser(decimal value)
         {
-
-            return value;
+            return TimeConversion.ConvertFromSec(value, UserUnits.Instance.TimeUnit);
         }
     }
 

@@ -66,8 +66,7 @@ namespace Fenlenex.Units
         {
             get
             {
-                // Both conversion helpers are identity, so user and system values are the same
-                // number here.
+                // Converted from the stored Amp to the user CurrentUnit at the time of reading.
                 return ConvertSystemToUser(_msmt.Value);
             }
 
@@ -103,8 +102,7 @@ namespace Fenlenex.Units
         /// </summary>
         public string UnitsAbbreviation()
         {
-            // Only the abbreviation follows the user preference. The value itself is not
-            // converted, because the conversions below return their input.
+            // Follows the user preference, the same unit Value is converted to.
             return _msmt.ToAbbrevString(UserUnits.Instance.CurrentUnit);
         }
 
@@ -206,9 +204,8 @@ namespace Fenlenex.Units
         /// <returns>Measurement in system units.</returns>
         private static decimal ConvertUserToSystem(decimal value)
         {
-            // Identity. The Value, Min and Max properties all pass through here, so a real
-            // conversion added later would apply to all three at once.
-            return value;
+            // The Value, Min and Max properties all pass through here, via mA to the stored Amp.
+            return CurrentConversion.ConvertFromMA(CurrentConversion.ConvertToMA(value, UserUnits.Instance.CurrentUnit), CurrentMeasurement.CurrentUnit.Amp);
         }
 
 
@@ -219,7 +216,7 @@ namespace Fenlenex.Units
         /// <returns>Measurement in user units.</returns>
         private static decimal ConvertSystemToUser(decimal value)
         {
-            return value;
+            return CurrentConversion.ConvertFromMA(CurrentConversion.ConvertToMA(value, CurrentMeasurement.CurrentUnit.Amp), UserUnits.Instance.CurrentUnit);
         }
 
     }
