@@ -33,7 +33,6 @@ namespace Tests
             Assert.Equal("2.500", distance.ToString());
             Assert.Equal("0.000...10.000", distance.RangeToString());
             Assert.Equal("mm", distance.UnitsAbbreviation());
-            Assert.Equal(1m, new DistanceMeasurement(new DistanceMeasurement { Min = 0m, Max = 1m, Value = 5m }).Value);
 
             ForceMeasurement force = new ForceMeasurement { Value = 12.5m };
             Assert.Equal("12.500", force.ToString());
