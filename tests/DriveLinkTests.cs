@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using ACSCommLink;
@@ -129,6 +130,7 @@ namespace Tests
             Assert.Equal("AXIS 1", api.DRVNAME.Get().ResponseValueString());
             Assert.Equal("1.0 stand-in", api.VER.Get().ResponseValueString());
             Assert.Equal(0m, api.ACC.Get().ResponseValueDecimal());
+            UnitsTests.InCulture("de-DE", () => Assert.Equal(12.5m, api.VEL.Get().ResponseValueDecimal()));
         }
 
         [Fact]
@@ -157,6 +159,16 @@ namespace Tests
             Assert.False(api.HAUTO.Get().ResponseValueBool());
             Assert.True(api.SDESC.Set("stage A").WasSuccessful());
             Assert.Equal("stage A", api.SDESC.Get().ResponseValueString());
+
+            UnitsTests.InCulture("sv-SE", () =>
+            {
+                Assert.True(api.VEL.Set(-1.5m).WasSuccessful());
+                Assert.Equal(-1.5m, api.VEL.Get().ResponseValueDecimal());
+                Assert.True(api.POS.Set(-42L).WasSuccessful());
+                Assert.True(api.iPOS.Set(1, 2.5m).WasSuccessful());
+                Assert.True(api.iSP.Set(1, 2.5m).WasSuccessful());
+                Assert.Equal(2.5m, api.SPONE.Get().ResponseValueDecimal());
+            });
         }
 
         [Fact]
@@ -305,9 +317,23 @@ namespace Tests
                 Assert.Equal(1, completed);
                 Assert.True(api.MotionComplete);
                 Assert.Contains(ACSCommAPI.STATType.DriveEnabled | ACSCommAPI.STATType.DriveInMotion, changes);
+
+                // A status word that can't be read is an error, not an all-clear.
+                api.POS.Set(1000m);
+                api.RUN.Send();
+                api.PollACSStatus();
+                api.Disconnect();
+                Assert.Throws<ApplicationException>(() => api.PollACSStatus());
+                Assert.Equal(1, completed);
+                Assert.False(api.MotionComplete);
             }
             finally
             {
+                if (!api.DriveConnected)
+                {
+                    api.Connect();
+                }
+                api.STOP.Send();
                 api.OnACSStatusChanged -= onChange;
                 api.OnMotionStarted -= onStart;
                 api.OnMotionComplete -= onComplete;

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Xml.Serialization;
 using Fenlenex.Units;
@@ -168,6 +169,71 @@ namespace Tests
             Assert.Equal("3.000", TypeDescriptor.GetConverter(typeof(UserTimeMeasurement)).ConvertTo(new UserTimeMeasurement { Value = 3m }, typeof(string)));
             Assert.Equal(4m, ((UserAccelerationMeasurement)TypeDescriptor.GetConverter(typeof(UserAccelerationMeasurement)).ConvertFrom("4")).Value);
             Assert.Equal(1m, ((UserAngularMeasurement)TypeDescriptor.GetConverter(typeof(UserAngularMeasurement)).ConvertFrom("1")).Value);
+
+            // Text shown in a comma culture reads back as the same value, and a property editor's
+            // new object keeps the edited property's range and decimal places.
+            EditedMeasurements edited = new EditedMeasurements();
+            foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(edited))
+            {
+                IMeasurement old = (IMeasurement)property.GetValue(edited);
+                old.Min = 1m;
+                old.Max = 50m;
+                old.DecimalPlaces = 4;
+                old.Value = 2.5m;
+                InCulture("de-DE", () =>
+                {
+                    string text = (string)property.Converter.ConvertToString(old);
+                    Assert.Equal("2,5000", text);
+                    IMeasurement replaced = (IMeasurement)property.Converter.ConvertFromString(new EditContext(edited, property), text);
+                    Assert.Equal(2.5m, Math.Round(replaced.Value, 4));
+                    Assert.Equal(old.RangeToString(), replaced.RangeToString());
+                });
+            }
+        }
+
+        public class EditedMeasurements
+        {
+            public UserDistanceMeasurement Distance { get; set; } = new UserDistanceMeasurement();
+            public UserVelocityMeasurement Velocity { get; set; } = new UserVelocityMeasurement();
+            public UserAccelerationMeasurement Acceleration { get; set; } = new UserAccelerationMeasurement();
+            public UserForceMeasurement Force { get; set; } = new UserForceMeasurement();
+            public UserTimeMeasurement Time { get; set; } = new UserTimeMeasurement();
+            public UserCurrentMeasurement Current { get; set; } = new UserCurrentMeasurement();
+            public UserAngularMeasurement Angle { get; set; } = new UserAngularMeasurement();
+            public PercentMeasurement Percent { get; set; } = new PercentMeasurement();
+        }
+
+        /// <summary>
+        /// What a property editor hands a converter: the object and the property being edited.
+        /// </summary>
+        private class EditContext : ITypeDescriptorContext
+        {
+            public EditContext(object instance, PropertyDescriptor property)
+            {
+                Instance = instance;
+                PropertyDescriptor = property;
+            }
+
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public IContainer Container { get { return null; } }
+            public object GetService(Type serviceType) { return null; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
+        }
+
+        public static void InCulture(string name, Action action)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

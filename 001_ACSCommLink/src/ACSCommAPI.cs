@@ -231,7 +231,7 @@ namespace ACSCommLink
         public STATType CurrentSTAT()
         {
             string strSTATResponse = STAT.SendGetParameterString().Response;
-            // A failed or unparsable reply yields 0, which reads as no flags set, not as an error.
+            // A failed or unparsable reply throws ApplicationException, as do the other words.
             STATType stat = (STATType)(int)GetParameterValue(strSTATResponse);
             return stat;
         }
@@ -299,8 +299,8 @@ namespace ACSCommLink
 
         /// <summary>
         /// Edge detector on DriveInMotion: each event fires once per transition, keyed on
-        /// MotionComplete. A move shorter than the poll interval is never seen, and a failed STAT
-        /// read (0) looks like motion ended.
+        /// MotionComplete. A move shorter than the poll interval is never seen; a failed STAT read
+        /// throws before this runs.
         /// </summary>
         private void CheckForMoveComplete(STATType stat)
         {
@@ -346,21 +346,26 @@ namespace ACSCommLink
 
             try
             {
-                // Fewer than three fields throw IndexOutOfRange here, which is caught and turned
-                // into 0 like any parse error.
+                // Fewer than three fields throw IndexOutOfRange here, which is caught and reported
+                // like any parse error.
                 if (args[2].Contains("OK"))
                 {
                     string strStatValue = args[0];
                     // uint.Parse rejects a leading minus sign, so a drive reply of a negative
-                    // number also ends as 0.
+                    // number also fails.
                     statValue = (uint)uint.Parse(strStatValue);
+                }
+                else
+                {
+                    throw new FormatException("No OK in the reply");
                 }
             }
             catch (Exception e)
             {
                 Trace.WriteLine(String.Format("ACSCommAPI.GetParameterValue({0}): exception'{1}'", str, e.Message.ToString()));
-                // Every failure maps to 0, indistinguishable from a genuine all-clear reading.
-                statValue = 0;
+                // Every failure throws, so a reply that can't be read is never taken for an
+                // all-clear reading.
+                throw new ApplicationException(String.Format("Unable to read status value: '{0}'", str), e);
             }
             return statValue;
         }

@@ -45,8 +45,9 @@ namespace ACSCommLink
         public ACSCommLink()
         {
             serialPort_ = new SerialPort();
-            // Opens with append set to false, so each new link overwrites the previous log file.
-            commLog = new StreamWriter(FenlenexMotionInterface.Environment.DataFolderLogPathname("__ACSCommLink.log"), false);
+            // Creates the file anew, so each new link overwrites the previous log file; it is shared
+            // so that a later link can open it while an earlier one still holds it.
+            commLog = new StreamWriter(new FileStream(FenlenexMotionInterface.Environment.DataFolderLogPathname("__ACSCommLink.log"), FileMode.Create, FileAccess.Write, FileShare.ReadWrite));
             // Flushes after every write so the log stays current even if the process stops
             // abruptly.
             commLog.AutoFlush = true;
@@ -80,16 +81,16 @@ namespace ACSCommLink
         public bool Connect()
         {
             // All settings are copied to the port on every call, so property changes take effect
-            // only at the next Connect.
-            SerialPort.DtrEnable       = false;
-            serialPort_.BaudRate       = BaudRate;
-            serialPort_.PortName       = PortName;
-            serialPort_.Handshake      = this.Handshake;
-            serialPort_.ReadTimeout    = ReadTimeout;
-            serialPort_.WriteTimeout   = WriteTimeout;
-
+            // only at the next Connect. An open port refuses the name setting, which is caught below.
             try
             {
+                SerialPort.DtrEnable       = false;
+                serialPort_.BaudRate       = BaudRate;
+                serialPort_.PortName       = PortName;
+                serialPort_.Handshake      = this.Handshake;
+                serialPort_.ReadTimeout    = ReadTimeout;
+                serialPort_.WriteTimeout   = WriteTimeout;
+
                 serialPort_.Open();
                 LogLine(String.Format("Connected to {0} at {1} baud", PortName, BaudRate));
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace ACSCommLink
 {
@@ -93,9 +94,9 @@ namespace ACSCommLink
                 // Remove any trailing semicolons (exist only for discrete values with one item!)
                 val = TrimEndingSemicolonIfAny(val);
 
-                // Decimal.TryParse uses the current culture, so a decimal point may be rejected
-                // under cultures using a comma.
-                if (!Decimal.TryParse(val, out outValue))
+                // The drive always sends a decimal point, so the value is read with the invariant
+                // culture whatever the program's culture.
+                if (!Decimal.TryParse(val, NumberStyles.Number, CultureInfo.InvariantCulture, out outValue))
                 {
                     throw new ApplicationException(ToString(String.Format("Unable to parse decimal value: {0}", ResponseValue())));
                 }

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace ACSCommLink
 {
     /// <summary>
@@ -57,9 +59,9 @@ namespace ACSCommLink
         /// <returns>command response</returns>
         private ACSCommandResponse SendSetIndexedParameterString(int index, decimal parameterValue)
         {
-            // As in the plain setter, three decimals are always sent: index 1, X, 0.5 gives "#
-            // 1;X=0.500".
-            return SendCommLinkString(string.Format("{0}{1}{2}{3}{4}{5:0.000}", 
+            // As in the plain setter, three decimals and a decimal point are always sent: index 1,
+            // X, 0.5 gives "# 1;X=0.500".
+            return SendCommLinkString(string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}{3}{4}{5:0.000}", 
                 indexOperator, index, separationOperator, Name, assignmentOperator, parameterValue));
         }
 
@@ -72,7 +74,7 @@ namespace ACSCommLink
         private ACSCommandResponse SendSetIndexedParameterString(int index, long parameterValue)
         {
             // Index 3, X, 7 gives "# 3;X=7".
-            return SendCommLinkString(string.Format("{0}{1}{2}{3}{4}{5}", 
+            return SendCommLinkString(string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}{3}{4}{5}", 
                 indexOperator, index, separationOperator, Name, assignmentOperator, parameterValue));
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace ACSCommLink
 {
@@ -49,15 +50,15 @@ namespace ACSCommLink
         private ACSCommandResponse SendSetIndexedParameterString(int index, decimal parameterValue)
         {
             string ParameterString = String.Format("{0}{1}", Name, (PseudoIndex)index);
-            // Decimals are always sent with three places, e.g. 1.23456 becomes "1.235"; the format
-            // also follows the current culture.
-            return SendCommLinkString(String.Format("{0}{1}{2:0.000}", ParameterString, assignmentOperator, parameterValue));
+            // Decimals are always sent with three places and a decimal point, e.g. 1.23456 becomes
+            // "1.235".
+            return SendCommLinkString(String.Format(CultureInfo.InvariantCulture, "{0}{1}{2:0.000}", ParameterString, assignmentOperator, parameterValue));
         }
 
         private ACSCommandResponse SendSetIndexedParameterString(int index, long parameterValue)
         {
             string ParameterString = String.Format("{0}{1}", Name, (PseudoIndex)index);
-            return SendCommLinkString(String.Format("{0}{1}{2}", ParameterString, assignmentOperator, parameterValue));
+            return SendCommLinkString(String.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", ParameterString, assignmentOperator, parameterValue));
         }
 
         private ACSCommandResponse SendSetIndexedParameterString(int index, bool parameterValue)

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace ACSCommLink
 {
     /// <summary>
@@ -30,9 +32,8 @@ namespace ACSCommLink
         private ACSCommandResponse SendSetParameterString(decimal parameterValue)
         {
             // The "0.000" format always sends three decimals, rounding anything finer: 1.23456
-            // goes out as "X=1.235" and 2 as "X=2.000". The separator follows the current culture,
-            // so a comma culture sends "X=1,235".
-            return SendCommLinkString(string.Format("{0}{1}{2:0.000}", Name, assignmentOperator, parameterValue));
+            // goes out as "X=1.235" and 2 as "X=2.000", with a decimal point whatever the culture.
+            return SendCommLinkString(string.Format(CultureInfo.InvariantCulture, "{0}{1}{2:0.000}", Name, assignmentOperator, parameterValue));
         }
 
         /// <summary>
@@ -74,7 +75,7 @@ namespace ACSCommLink
         private ACSCommandResponse SendSetParameterString(long parameterValue)
         {
             // A long is sent in plain decimal digits, e.g. "X=-42".
-            return SendCommLinkString(string.Format("{0}{1}{2}", Name, assignmentOperator, parameterValue));
+            return SendCommLinkString(string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", Name, assignmentOperator, parameterValue));
         }
 
         /// <summary>

@@ -178,8 +178,8 @@ namespace Fenlenex.Units
                 decimal d = 0;
                 try
                 {
-                    // may require changes for culture
-                    d = (decimal)tcD.ConvertFromInvariantString(s);
+                    // read in the culture given, the current one when none is, as ToString writes it
+                    d = (decimal)tcD.ConvertFrom(context, culture, s);
                 }
                 catch (Exception ex)
                 {
@@ -187,9 +187,10 @@ namespace Fenlenex.Units
                     d = 0;
                 }
 
-                // Starts from the 0 to 100 defaults, not the limits of whichever parameter is
-                // being edited.
-                PercentMeasurement rc = new PercentMeasurement();
+                // Keeps the limits of the property a property editor passes as being edited, else
+                // starts from the 0 to 100 defaults.
+                PercentMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as PercentMeasurement : null;
+                PercentMeasurement rc = (edited != null) ? new PercentMeasurement(edited) : new PercentMeasurement();
                 rc.Value = d;
                 return rc;
             }

@@ -36,10 +36,9 @@ namespace Fenlenex.Units
                 decimal d = 0;
                 try
                 {
-                    // Parsed with the invariant culture, so "1.5" is read as one and a half
-                    // whatever the user's locale, while ConvertTo's ToString output follows the
-                    // current culture.
-                    d = (decimal)typeConverter.ConvertFromInvariantString(v);
+                    // Parsed in the culture given, the current one when none is, so the text that
+                    // ConvertTo's ToString writes reads back.
+                    d = (decimal)typeConverter.ConvertFrom(context, culture, v);
                 }
                 catch (Exception ex)
                 {
@@ -48,7 +47,10 @@ namespace Fenlenex.Units
                     // instead of an error shown to the user.
                     d = 0;
                 }
-                UserAngularMeasurement item = new UserAngularMeasurement();
+                // A property editor passes the property being edited; the new object keeps its
+                // range and decimal places.
+                UserAngularMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as UserAngularMeasurement : null;
+                UserAngularMeasurement item = (edited != null) ? new UserAngularMeasurement(edited) : new UserAngularMeasurement();
                 item.Value = d;
                 return item;
             }

@@ -177,7 +177,7 @@ namespace Fenlenex.Units
                 Console.WriteLine(this.GetType().ToString());
                 XmlSerializer x = new XmlSerializer(this.GetType());
 
-                StreamReader reader = new StreamReader(pathname);
+                using StreamReader reader = new StreamReader(pathname);
                 object obj = x.Deserialize(reader);
                 if (obj != null)
                 {
@@ -186,7 +186,7 @@ namespace Fenlenex.Units
                     _instance = (UserUnits)obj;
                     rc = true;
                 }
-                // If Deserialize throws, the reader is never closed.
+                // If Deserialize throws, the using declaration still closes the reader.
                 reader.Close();
             }
             catch (Exception ex)

@@ -217,8 +217,8 @@ namespace Fenlenex.Units
                 decimal d = 0;
                 try
                 {
-                    // may require changes for culture
-                    d = (decimal)tcD.ConvertFromInvariantString(s);
+                    // read in the culture given, the current one when none is, as ToString writes it
+                    d = (decimal)tcD.ConvertFrom(context, culture, s);
                 }
                 catch (Exception ex)
                 {
@@ -226,9 +226,11 @@ namespace Fenlenex.Units
                     d = 0;
                 }
 
-                // A fresh measurement with default limits. The parsed number is treated as being
-                // in the current user unit and converted on assignment.
-                UserAccelerationMeasurement rc = new UserAccelerationMeasurement();
+                // A fresh measurement with the limits of the property a property editor passes as
+                // being edited, else the default ones. The parsed number is treated as being in
+                // the current user unit and converted on assignment.
+                UserAccelerationMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as UserAccelerationMeasurement : null;
+                UserAccelerationMeasurement rc = (edited != null) ? new UserAccelerationMeasurement(edited) : new UserAccelerationMeasurement();
                 rc.Value = d;
                 return rc;
             }

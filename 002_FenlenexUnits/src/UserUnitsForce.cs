@@ -176,8 +176,8 @@ namespace Fenlenex.Units
                 decimal d = 0;
                 try
                 {
-                    // may require changes for culture
-                    d = (decimal)tcD.ConvertFromInvariantString(s);
+                    // read in the culture given, the current one when none is, as ToString writes it
+                    d = (decimal)tcD.ConvertFrom(context, culture, s);
                 }
                 catch (Exception ex)
                 {
@@ -185,8 +185,16 @@ namespace Fenlenex.Units
                     d = 0;
                 }
 
-                // Takes the ForceMeasurement defaults of -1000 to 1000 with 3 decimal places.
+                // Takes the range and decimal places of the property a property editor passes as
+                // being edited, else the ForceMeasurement defaults of -1000 to 1000 with 3.
                 UserForceMeasurement rc = new UserForceMeasurement();
+                UserForceMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as UserForceMeasurement : null;
+                if (edited != null)
+                {
+                    rc.Min = edited.Min;
+                    rc.Max = edited.Max;
+                    rc.DecimalPlaces = edited.DecimalPlaces;
+                }
                 rc.Value = d;
                 return rc;
             }

@@ -175,8 +175,8 @@ namespace Fenlenex.Units
                 decimal d = 0;
                 try
                 {
-                    // may require changes for culture
-                    d = (decimal)tcD.ConvertFromInvariantString(s);
+                    // read in the culture given, the current one when none is, as ToString writes it
+                    d = (decimal)tcD.ConvertFrom(context, culture, s);
                 }
                 catch (Exception ex)
                 {
@@ -184,10 +184,16 @@ namespace Fenlenex.Units
                     d = 0;
                 }
 
-                // The result starts from the default TimeMeasurement, so its Min, Max and
-                // DecimalPlaces come from that type's defaults rather than from any measurement
-                // the text was edited from.
+                // The result takes Min, Max and DecimalPlaces from the property a property editor
+                // passes as being edited, else from the default TimeMeasurement.
                 UserTimeMeasurement rc = new UserTimeMeasurement();
+                UserTimeMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as UserTimeMeasurement : null;
+                if (edited != null)
+                {
+                    rc.Min = edited.Min;
+                    rc.Max = edited.Max;
+                    rc.DecimalPlaces = edited.DecimalPlaces;
+                }
                 rc.Value = d;
                 return rc;
             }

@@ -35,9 +35,9 @@ namespace Fenlenex.Units
                 decimal d = 0;
                 try
                 {
-                    // The text is parsed with the invariant culture, while ConvertTo output uses
-                    // the current culture, so a comma decimal in some locales will not parse back.
-                    d = (decimal)typeConverter.ConvertFromInvariantString(v);
+                    // The text is parsed in the culture given, the current one when none is, so
+                    // ConvertTo output parses back in a locale with a comma decimal.
+                    d = (decimal)typeConverter.ConvertFrom(context, culture, v);
                 }
                 catch (Exception ex)
                 {
@@ -45,9 +45,11 @@ namespace Fenlenex.Units
                     // Bad or empty input becomes 0 rather than an error.
                     d = 0;
                 }
-                UserVelocityMeasurement item = new UserVelocityMeasurement();
-                // Assigning through Value converts from the user unit to mm/sec; the new object
-                // keeps the default range and precision.
+                // A property editor passes the property being edited; the new object keeps its
+                // range and precision, else the defaults.
+                UserVelocityMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as UserVelocityMeasurement : null;
+                UserVelocityMeasurement item = (edited != null) ? new UserVelocityMeasurement(edited) : new UserVelocityMeasurement();
+                // Assigning through Value converts from the user unit to mm/sec.
                 item.Value = d;
                 return item;
             }

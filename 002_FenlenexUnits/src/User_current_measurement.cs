@@ -295,9 +295,9 @@ namespace Fenlenex.Units
                 decimal new_val = 0;
                 try 
                 {
-                    // Parses with the invariant culture and ignores the culture argument, so "1.5"
-                    // works and a comma decimal separator does not.
-                    new_val = (decimal)decimalConverter.ConvertFromInvariantString(str);
+                    // Parses in the culture argument, the current culture when none is given, as
+                    // ConvertTo writes it.
+                    new_val = (decimal)decimalConverter.ConvertFrom(context, culture, str);
                 }
                 catch (Exception ex)
                 {
@@ -309,9 +309,11 @@ namespace Fenlenex.Units
 
 
                 UserCurrentMeasurement val;
-                val = new UserCurrentMeasurement();
-                // The result is a new object with constructor defaults for range and precision,
-                // not the edited one. Only the value carries over, and it is marked modified.
+                // The result is a new object. A property editor passes the property being edited,
+                // whose range and precision it keeps; else the constructor defaults apply. The
+                // value is marked modified.
+                UserCurrentMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as UserCurrentMeasurement : null;
+                val = (edited != null) ? new UserCurrentMeasurement(edited) : new UserCurrentMeasurement();
                 val.Value = new_val;
                 return val;
             }

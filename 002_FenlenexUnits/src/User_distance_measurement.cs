@@ -334,8 +334,9 @@ namespace Fenlenex.Units
                 decimal new_val = 0;
                 try
                 {
-                    // Parses with the invariant culture and ignores the culture argument.
-                    new_val = (decimal)decimalConverter.ConvertFromInvariantString(str);
+                    // Parses in the culture argument, the current culture when none is given, as
+                    // ConvertTo writes it.
+                    new_val = (decimal)decimalConverter.ConvertFrom(context, culture, str);
                 }
                 catch (Exception ex)
                 {
@@ -346,9 +347,12 @@ namespace Fenlenex.Units
 
 
                 UserDistanceMeasurement val;
-                val = new UserDistanceMeasurement();
+                // A property editor passes the property being edited, whose range and precision
+                // the new object keeps; else it has the default ones.
+                UserDistanceMeasurement edited = (context != null && context.PropertyDescriptor != null) ? context.PropertyDescriptor.GetValue(context.Instance) as UserDistanceMeasurement : null;
+                val = (edited != null) ? new UserDistanceMeasurement(edited) : new UserDistanceMeasurement();
                 // The parsed number is read as user units and converted to millimetres using the
-                // preference at this moment. The new object has default range and precision.
+                // preference at this moment.
                 val.Value = new_val;
                 return val;
             }
